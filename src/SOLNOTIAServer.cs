@@ -1,0 +1,9 @@
+/*
+ * Declares the SOLNOTIAServer class, which has no members or behaviour.
+ */
+using lib_uncompress;
+using System.Windows.Forms;
+
+public class SOLNOTIAServer
+{
+}
