@@ -48,6 +48,7 @@ public class FormScaner : Form
         buttonPause.Click += buttonPause_Click;
         buttonAbout.Click += buttonAbout_Click;
         timer.Tick += timer_Tick;
+        Disposed += (sender, e) => timer.Dispose();
         timer.Start();
     }
 

@@ -270,7 +270,9 @@ class ScanV2
             // and read the response
             WebResponse response = request.GetResponse();
             StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8);
-            isHtml = reader.ReadToEnd();
+            // A local copy: worker threads fetch at once, and a shared field would hand one
+            // thread another's page.
+            string isHtml = reader.ReadToEnd();
             // Every double quote becomes a single quote, so any pattern run on the returned HTML
             // sees only single-quoted attribute values.
             isHtml = isHtml.Replace("\"", "\'");
@@ -314,7 +316,7 @@ class ScanV2
             WebResponse webResp = req.GetResponse();
             os = webResp.GetResponseStream();
             StreamReader reader = new StreamReader(os, Encoding.UTF8);
-            isHtml = reader.ReadToEnd();
+            string isHtml = reader.ReadToEnd();
             isHtml = isHtml.Replace("\"", "\'");
             os.Close();
             webResp.Close();
@@ -330,7 +332,6 @@ class ScanV2
             Console.WriteLine("Exception: " + url + " " + ex.Message);
             ScanConfigV2.info = "---UnLoad---" + ex.Message + "\nUrl: " + url;           
         }
-        // Both fetch methods write the shared static isHtml field before returning it.
         return HtmlGETDomain(obj,url);       
     }
 
@@ -340,7 +341,8 @@ class ScanV2
     /// </summary>
     private static string HtmlToText(string isHtml)
     {
-        isHtmlToText = isHtml;
+        // A local copy, for the same reason as in the fetch methods.
+        string isHtmlToText = isHtml;
         string stringPatternScript = @"(?s)(<script.*?</script>)";
         string stringPatternScriptImage = @"(?s)(<style.*?</style>)";
         string stringPatternTagHtml = @"(?s)<.*?>";
