@@ -3,6 +3,7 @@
  * SOLNOTIALicense111.LoadCus creates.
  */
 using System;
+using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
 static class Program
@@ -12,6 +13,16 @@ static class Program
     {
         new SOLNOTIABuild().Application();
         Application.EnableVisualStyles();
+        Run();
+    }
+
+    /// <summary>
+    /// Kept out of Main: Mono may initialise the classes a method uses when it compiles it, and
+    /// SOLNOTIALicense111 needs the libraries that the resolver above supplies.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    static void Run()
+    {
         if (SOLNOTIALicense111.LoadCus())
             Application.Run(SOLNOTIALicense111.result);
     }

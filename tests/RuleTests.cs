@@ -1,7 +1,7 @@
 /*
  * The rules the crawl rests on: ScanRegexV2's link, e-mail, phone and pattern rules with their
- * duplicate windows and empty patterns, accent stripping, the log's truncation, and the wininet
- * internet check.
+ * duplicate windows and empty patterns, accent stripping, the log's truncation, the machine key
+ * and the wininet internet check.
  */
 using System.IO;
 using System.Linq;
@@ -110,6 +110,13 @@ public class RuleTests
         Assert.Equal("\n", Log.ToString());
         Log.WriteLine("after", new IOException("after"));
         Assert.Contains("after", Log.ToString());
+    }
+
+    [Fact]
+    public void KeyApp_JoinsTheMD5OfTheMachine_TheVersion_AndTheFolderDate()
+    {
+        Assert.Equal("900150983CD24FB0D6963F7D28E17F72", SOLNOTIACode.isMD5("abc"));
+        Assert.Matches("^[0-9A-F]{32}-RalsaBexV10-" + SOLNOTIACode.getCreatFolder.ToString("ddMMyy") + "$", SOLNOTIALicense111.KeyApp);
     }
 
     [Fact]
