@@ -83,16 +83,23 @@ public class HelpFile
             }
             else
             {
+                Excel.Application ExcelObj = null;
+                Excel.Workbook ExcelBook = null;
                 try
                 {
-                    Excel.Application ExcelObj = new Excel.ApplicationClass();
-                    Excel.Workbook ExcelBook = ExcelObj.Workbooks.Open(strDuongDan, 0, true, 5, "", "", true, Excel.XlPlatform.xlWindows, "\t", false, false, 0, true, 1, 0);
+                    ExcelObj = new Excel.ApplicationClass();
+                    ExcelBook = ExcelObj.Workbooks.Open(strDuongDan, 0, true, 5, "", "", true, Excel.XlPlatform.xlWindows, "\t", false, false, 0, true, 1, 0);
 
                     Excel.Worksheet ExcelSheet = (Excel.Worksheet)ExcelBook.Sheets[1];
                     Excel.Range Range = ExcelSheet.UsedRange;
                     // Value2 is a 1-based array; a one-cell used range returns a single value
-                    // instead, so the cast throws and only the log entry results.
-                    object[,] values = (object[,])Range.Value2;
+                    // instead, which is put in a one-cell array of the same form.
+                    object[,] values = Range.Value2 as object[,];
+                    if (values == null)
+                    {
+                        values = (object[,])Array.CreateInstance(typeof(object), new[] { 1, 1 }, new[] { 1, 1 });
+                        values[1, 1] = Range.Value2;
+                    }
                     var lineText = "";
                     // Every non-empty cell of the first sheet becomes its own line, row by row.
                     for (int i = 1; i <= values.GetLength(0); i++)
@@ -109,21 +116,29 @@ public class HelpFile
                 {
                     Log.WriteLine("HelpFile/635931082997901577", ex);
                 }
+                finally
+                {
+                    // Closes the workbook and quits the hidden Excel, whether or not the read failed.
+                    if (ExcelBook != null) ExcelBook.Close(false);
+                    if (ExcelObj != null) ExcelObj.Quit();
+                }
                 return c.ToString();
             }
 
         }
         else if (".doc".Equals(dofFile) || ".docx".Equals(dofFile))
         {
+            Word.Application WordObj = null;
+            Word.Document d = null;
+            object nothing = Missing.Value;
             try
             {
-                // Opens the document read-only, copies its whole text, then closes it and quits
-                // Word.
-                Word.Application WordObj = new Word.ApplicationClass();
-                object nothing = Missing.Value;
+                // Opens the document read-only and copies its whole text; it is closed and Word
+                // quits below, whether or not the read failed.
+                WordObj = new Word.ApplicationClass();
                 object docName = strDuongDan ?? "";
                 object readOnly = true;
-                Word.Document d = WordObj.Documents.Open(
+                d = WordObj.Documents.Open(
                                         ref docName,
                                         ref nothing,
                                         ref readOnly,
@@ -132,12 +147,15 @@ public class HelpFile
                                         ref nothing, ref nothing, ref nothing,
                                         ref nothing, ref nothing, ref nothing, ref nothing);
                 c.Append(d.Content.Text);
-                d.Close(ref nothing, ref nothing, ref nothing);
-                WordObj.Quit(ref nothing, ref nothing, ref nothing);
             }
             catch (Exception ex)
             {
                 Log.WriteLine("HelpFile/635931082090979457", ex);
+            }
+            finally
+            {
+                if (d != null) d.Close(ref nothing, ref nothing, ref nothing);
+                if (WordObj != null) WordObj.Quit(ref nothing, ref nothing, ref nothing);
             }
             return c.ToString();
         }

@@ -35,12 +35,16 @@ public class Log
         }
         catch
         {
-            // If any step of the write fails, a fixed marker line is appended instead, and the
-            // caller gets back the tag it passed.
-            TextWriter tw = new StreamWriter(path, true, Encoding.UTF8);
-            String strLog = "-----WriteLine-----";
-            tw.Write(@strLog);
-            tw.Close();
+            // If any step of the write fails, a fixed marker line is appended instead where the
+            // file can still be written, and the caller gets back the tag it passed.
+            try
+            {
+                TextWriter tw = new StreamWriter(path, true, Encoding.UTF8);
+                String strLog = "-----WriteLine-----";
+                tw.Write(@strLog);
+                tw.Close();
+            }
+            catch { }
         }
         return str;
     }

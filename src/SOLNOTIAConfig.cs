@@ -16,12 +16,13 @@ public class DropDown
 
     public DropDown()
     {
+        StreamReader f1 = null;
         try
         {
             // Each line has the form "name:pattern" and is split at the first colon, so patterns
             // may contain colons; "Email:\w+@\w+" gives Text "Email" and Value "\w+@\w+". A line
             // without a colon throws, which is logged and ends loading with the items read so far.
-            StreamReader f1 = new StreamReader(HelpFile._getPathApp("\\Regex.txt"), Encoding.UTF8, true, 1024);
+            f1 = new StreamReader(HelpFile._getPathApp("\\Regex.txt"), Encoding.UTF8, true, 1024);
             string value;
             while ((value = f1.ReadLine()) != null)
             {
@@ -30,11 +31,14 @@ public class DropDown
                 var value2 = value.Remove(0, vitri + 1);
                 isComboBoxData.Add(new Item { Text = chuoi, Value = (value2) });
             }
-            f1.Close();
         }
         catch (Exception ex)
         {
             Log.WriteLine("SOLNOTIAConfig/635921599225891167", ex);
+        }
+        finally
+        {
+            if (f1 != null) f1.Close();
         }
     }
 

@@ -39,7 +39,9 @@ class SOLNOTIAMultiThread
             try
             {
                 trigger.WaitOne();
-                Thread.CurrentThread.Name = "Thread.Name-" + state;
+                // A reused pool thread keeps the name an earlier pass gave it, and a name can be set
+                // only once.
+                try { Thread.CurrentThread.Name = "Thread.Name-" + state; } catch (InvalidOperationException) { }
                 lock (state)
                 {
                     Thread.Sleep(2);
@@ -123,14 +125,16 @@ class SOLNOTIAMultiThread
         {
             if (ScanV2.ScanFinish(worker.idThread))
             {
-                for (int i = 0; i < itemThread.Count; i++)
-                {
-                    itemThread.Remove(worker);
-                    if (itemThread.Count <= 0)
+                // Workers finish on several pool threads at once.
+                lock (itemThread)
+                    for (int i = 0; i < itemThread.Count; i++)
                     {
-                        workerFinish = true;
+                        itemThread.Remove(worker);
+                        if (itemThread.Count <= 0)
+                        {
+                            workerFinish = true;
+                        }
                     }
-                }
             }
             else
             if (ScanV2.TotalScan(worker.idThread) != ScanV2.TotalLink)

@@ -206,12 +206,15 @@ class ScanV2
                     + id + " ReadHtml " + SOLNOTIATestTime.Result(obj,testReadHtml) + " AddLink " + SOLNOTIATestTime.Result(obj, testLink) + " " + Url);
             }
         }
-        catch { }
+        catch (Exception ex)
+        {
+            Log.WriteLine("ScanV2/639329826000000000", ex);
+        }
     }
     /// <summary>
     /// Fills itemLink with the search results for isInput, each marked checker false; a null
-    /// isInput, a failed request or a null Items collection throws and the empty catch leaves the
-    /// list as it was.
+    /// isInput, a failed request or a null Items collection throws, which is logged, and the list
+    /// stays as it was.
     /// </summary>
     public static void AddLinkGoogle()
     {
@@ -228,7 +231,10 @@ class ScanV2
                 itemLink.Add(new Links { href = link, checker = false });
             }
         }
-        catch { }
+        catch (Exception ex)
+        {
+            Log.WriteLine("ScanV2/639329826010000000", ex);
+        }
     }
     
     /// <summary>
@@ -259,6 +265,7 @@ class ScanV2
         // The request is created before the try, so a malformed URL throws to the caller instead
         // of returning an empty string.
         HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
+        WebResponse response = null;
         try
         {
             //method
@@ -268,7 +275,7 @@ class ScanV2
             request.ContentType = "text/xml; charset=utf-8";
 
             // and read the response
-            WebResponse response = request.GetResponse();
+            response = request.GetResponse();
             StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8);
             // A local copy: worker threads fetch at once, and a shared field would hand one
             // thread another's page.
@@ -291,6 +298,11 @@ class ScanV2
             Console.WriteLine("Exception: " + url + " " + ex.Message);
             ScanConfigV2.info = "---UnLoad---" + ex.Message + "\nUrl: " + url;
         }
+        finally
+        {
+            // Also when reading fails, so the connection goes back to the pool.
+            if (response != null) response.Close();
+        }
         return "";
     }
 
@@ -300,6 +312,8 @@ class ScanV2
     /// </summary>
     public static string HtmlPOSTDomain(object obj,string url)   
     {
+        Stream os = null;
+        WebResponse webResp = null;
         try
         {
             HttpWebRequest req = (HttpWebRequest)HttpWebRequest.Create(url);
@@ -310,10 +324,10 @@ class ScanV2
             
             req.ContentType = "text/xml; charset=utf-8";
             req.ContentLength = reqBytes.Length;
-            Stream os = req.GetRequestStream();
+            os = req.GetRequestStream();
             os.Write(reqBytes, 0, reqBytes.Length);
             os.Close();
-            WebResponse webResp = req.GetResponse();
+            webResp = req.GetResponse();
             os = webResp.GetResponseStream();
             StreamReader reader = new StreamReader(os, Encoding.UTF8);
             string isHtml = reader.ReadToEnd();
@@ -331,6 +345,12 @@ class ScanV2
         {
             Console.WriteLine("Exception: " + url + " " + ex.Message);
             ScanConfigV2.info = "---UnLoad---" + ex.Message + "\nUrl: " + url;           
+        }
+        finally
+        {
+            // Closes what a failed step left open before the GET is sent.
+            if (os != null) os.Close();
+            if (webResp != null) webResp.Close();
         }
         return HtmlGETDomain(obj,url);       
     }
@@ -419,7 +439,8 @@ class ScanV2
     private static string HtmlBrowser(string url)
     {
         Browser.ScriptErrorsSuppressed = true;
-        Browser.Navigate("http://listings.example/");
+        webload = false;
+        Browser.Navigate(url);
         Browser.DocumentCompleted += Browser_DocumentCompleted;
         // The wait ends when ReadyState reaches Complete or when the DocumentCompleted handler has
         // set webload.

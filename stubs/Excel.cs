@@ -2,7 +2,8 @@
  * Stand-in for Microsoft.Office.Interop.Excel (Excel is a host program this machine lacks): only
  * what HelpFile._GetContent calls. Workbooks.Open reads the file through the served
  * ExcelDataReader (.xls and .xlsx); UsedRange.Value2 holds the first sheet's cells as a 1-based
- * object[,].
+ * object[,], or the value itself for a one-cell range. As in Excel, an open workbook holds its
+ * file against writers until Close.
  */
 using System;
 using System.Collections.Generic;
@@ -16,6 +17,10 @@ namespace Microsoft.Office.Interop.Excel
     public class Application
     {
         public Workbooks Workbooks { get; } = new Workbooks();
+
+        public void Quit()
+        {
+        }
     }
 
     public class ApplicationClass : Application
@@ -29,8 +34,8 @@ namespace Microsoft.Office.Interop.Excel
             object Notify, object Converter, object AddToMru, object Local, object CorruptLoad)
         {
             var rows = new List<object[]>();
-            using (var stream = File.OpenRead(Filename))
-            using (var reader = ExcelReaderFactory.CreateReader(stream))
+            var stream = File.Open(Filename, FileMode.Open, FileAccess.Read, FileShare.Read);
+            using (var reader = ExcelReaderFactory.CreateReader(stream, new ExcelReaderConfiguration { LeaveOpen = true }))
             {
                 while (reader.Read())
                 {
@@ -47,8 +52,8 @@ namespace Microsoft.Office.Interop.Excel
             for (int i = 0; i < rows.Count; i++)
                 for (int j = 0; j < rows[i].Length; j++)
                     cells[i + 1, j + 1] = rows[i][j];
-            var book = new Workbook();
-            book.Sheets[1] = new Worksheet { UsedRange = new Range { Value2 = cells } };
+            var book = new Workbook { file = stream };
+            book.Sheets[1] = new Worksheet { UsedRange = new Range { Value2 = cells.Length == 1 ? cells[1, 1] : cells } };
             return book;
         }
     }
@@ -57,6 +62,13 @@ namespace Microsoft.Office.Interop.Excel
     {
         /// <summary>Keyed from 1, as Excel numbers its sheets; only the first sheet is read.</summary>
         public Dictionary<object, object> Sheets { get; } = new Dictionary<object, object>();
+
+        internal Stream file;
+
+        public void Close(object SaveChanges = null, object Filename = null, object RouteWorkbook = null)
+        {
+            file.Close();
+        }
     }
 
     public class Worksheet

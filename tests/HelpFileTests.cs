@@ -9,13 +9,14 @@ using Xunit;
 public class HelpFileTests
 {
     [Fact]
-    public void GetContent_ReadsTheNonEmptyCellsOfASpreadsheet_ALineEach()
+    public void GetContent_ReadsTheNonEmptyCellsOfASpreadsheet_ALineEach_AndClosesIt()
     {
         string before = Environment.GetEnvironmentVariable("ProgramFiles(x86)");
         Environment.SetEnvironmentVariable("ProgramFiles(x86)", Path.GetTempPath());
         try
         {
             Assert.Equal("sales@shop.test" + Environment.NewLine + "Shop" + Environment.NewLine + "42" + Environment.NewLine, HelpFile._GetContent("data/book.xlsx"));
+            File.Open("data/book.xlsx", FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
         }
         finally
         {

@@ -95,7 +95,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void Log_AppendsEntries_AndEmptiesTheFilePast9999Bytes()
+    public void Log_AppendsEntries_EmptiesTheFilePast9999Bytes_AndNeverThrows()
     {
         string path = HelpFile._getPathApp("\\Log.txt");
         File.Delete(path);
@@ -110,6 +110,10 @@ public class RuleTests
         Assert.Equal("\n", Log.ToString());
         Log.WriteLine("after", new IOException("after"));
         Assert.Contains("after", Log.ToString());
+
+        // A log that can't be written gives the caller back its tag.
+        using (new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            Assert.Equal("locked", Log.WriteLine("locked", new IOException("locked")));
     }
 
     [Fact]

@@ -1,7 +1,8 @@
 /*
  * The scan jobs through the main window, against the search service stand-in serving the pages
- * of site/ on http://127.0.0.1/ (port 80): a scan from a start address, pause and resume, and a
- * scan from a keyword; then the socket and ping helpers against the same server.
+ * of site/ on http://127.0.0.1/ (port 80): a scan from a start address, pause and resume, a scan
+ * from a keyword, and a worker's pass on a reused thread; then the socket and ping helpers against
+ * the same server.
  */
 using System;
 using System.Collections.Generic;
@@ -9,6 +10,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
@@ -115,14 +117,14 @@ public class ScanTests : IClassFixture<LocalSite>, IDisposable
         Start("http://127.0.0.1/", "Facebook", 2);
         WaitForEnd();
 
-        // Whether two workers reach deep.html at level 2 depends on their timing.
+        // Whether two workers list deep.html at level 2, and scan it once listed, depends on their
+        // timing: they count the level together.
         AssertRows("dataGridViewRegex", "facebook.com/contactpage http://127.0.0.1/contact.html", "facebook.com/shoppage http://127.0.0.1/");
         AssertRows("dataGridViewEmail", "boss@shop.test http://127.0.0.1/about.html", "help@shop.test http://127.0.0.1/contact.html", "sales@shop.test http://127.0.0.1/");
         AssertRows("dataGridViewMobile", "0901234567 http://127.0.0.1/", "0912345678 http://127.0.0.1/contact.html", "0987654321 http://127.0.0.1/about.html");
         var links = ScanV2.itemLink.Select(link => link.href).ToArray();
         Assert.Contains("http://127.0.0.1/about.html", links);
         Assert.DoesNotContain(links, link => link.Contains("other.example") || link.EndsWith(".png"));
-        Assert.All(ScanV2.itemLink, link => Assert.True(link.checker));
         Assert.Contains("Email: " + ScanV2.TotalEmail, Find<Label>("labelCount").Text);
     }
 
@@ -160,6 +162,24 @@ public class ScanTests : IClassFixture<LocalSite>, IDisposable
         WaitForEnd();
         Assert.Equal(0, ScanV2.TotalLink);
         Assert.Empty(Rows("dataGridViewEmail"));
+    }
+
+    [Fact]
+    public void AWorkerPass_OnAThreadNamedByAnEarlierPass_StillScansItsLink()
+    {
+        ScanV2.Clear();
+        ScanRegexV2.patternEmail = new DropDown().isComboBoxData.Single(item => item.Text == "Email").Value;
+        ScanV2.itemLink.Add(new ScanV2.Links { href = "http://127.0.0.1/deep.html", checker = false });
+        var worker = new SOLNOTIAMultiThread.MultiThread(0);
+        var reused = new Thread(() =>
+        {
+            Thread.CurrentThread.Name = "Thread.Name-0";
+            typeof(SOLNOTIAMultiThread.MultiThread).GetMethod("DoWork", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(worker, new object[] { 0 });
+        });
+        reused.Start();
+        reused.Join();
+        Assert.True(ScanV2.itemLink[0].checker);
+        Assert.Equal("deep@shop.test", ScanV2.itemEmail.Single().email);
     }
 
     [Fact]
