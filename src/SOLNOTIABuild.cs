@@ -13,12 +13,12 @@ class SOLNOTIABuild
         {
             String resourceName = new AssemblyName(args.Name).Name + ".dll";
 
-            var t = GetType().Assembly.GetManifestResourceNames();
-            var h = Array.Find(t, element => element.EndsWith(resourceName));
+            var resourceNames = GetType().Assembly.GetManifestResourceNames();
+            var resource = Array.Find(resourceNames, element => element.EndsWith(resourceName));
             // Returning null lets resolution fail as usual when no resource matches.
-            if (h == null)
+            if (resource == null)
                 return null;
-            using (var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(h))
+            using (var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resource))
             {
                 Byte[] assemblyData = new Byte[stream.Length];
                 stream.Read(assemblyData, 0, assemblyData.Length);

@@ -43,23 +43,23 @@ public class ScanRegexV2
                 MatchCollection mHref;
                 mHref = Regex.Matches(ahref + "", hPreg, RegexOptions.Singleline);
 
-                foreach (Match var in mHref)
+                foreach (Match href in mHref)
                 {
                     // Group 2 is the quoted value with its quotes, so the quotes are stripped
                     // here.
-                    ahref = var.Groups[2].Value.Replace("'", "");
+                    ahref = href.Groups[2].Value.Replace("'", "");
 
-                    Match r3 = new Regex(pRegUrl) { }.Match(isUrl);
+                    Match site = new Regex(pRegUrl) { }.Match(isUrl);
                     if (ahref.IndexOf("://") <= 0)
                     {
                         int indexof = ahref.IndexOf("/");
                         if (indexof == 0)
                         {
-                            ahref = r3 + "" + ahref;
+                            ahref = site + "" + ahref;
                         }
                         else
                         {
-                            ahref = r3 + "/" + ahref;
+                            ahref = site + "/" + ahref;
                         }
                     }
 
@@ -82,16 +82,15 @@ public class ScanRegexV2
     /// Read once, when the class is first used. Each '|'-separated fragment of HelpFile.fileLink
     /// excludes any link that contains it.
     /// </summary>
-    private static string[] work = HelpFile.fileLink.Split('|');
+    private static string[] blacklist = HelpFile.fileLink.Split('|');
 
     public static bool FixReplace(string reHref)
     {
         try
         {
-            foreach (var item in work)
+            foreach (var item in blacklist)
             {
-                string var = item.ToString();
-                reHref = reHref.Replace(var, indexOut);
+                reHref = reHref.Replace(item, indexOut);
                 if (reHref.IndexOf(indexOut) >= 0)
                 {
                     return true;
@@ -205,18 +204,18 @@ public class ScanRegexV2
             MatchCollection mCollection = Regex.Matches(isHtmlToText, pRe, RegexOptions.Singleline);
             foreach (Match match in mCollection)
             {
-                var t = Regex.Split(match.Groups[0].Value.Replace(" ", ""), @"\D+");
-                string strMobile = t[0].ToString();
+                var digitRuns = Regex.Split(match.Groups[0].Value.Replace(" ", ""), @"\D+");
+                string strMobile = digitRuns[0];
 
                 MatchCollection mFixMob = Regex.Matches(strMobile, pReFix, RegexOptions.Singleline);
                 // The user's pattern decides what counts as a number. Its first match in the digit
                 // run is stored with the page address, unless it is among the newest 200 numbers.
-                var t2 = Regex.Match(strMobile, patternMobile).Value;
-                if (!t2.Equals(""))
+                var mobile = Regex.Match(strMobile, patternMobile).Value;
+                if (!mobile.Equals(""))
                 {
-                    if (DuplicateMobile(t2) == false)
+                    if (DuplicateMobile(mobile) == false)
                     {
-                        ScanV2.itemMobile.Add(new ScanV2.Mobiles { mobile = t2, href = isUrl });
+                        ScanV2.itemMobile.Add(new ScanV2.Mobiles { mobile = mobile, href = isUrl });
                     }
                 }
             }
@@ -262,12 +261,12 @@ public class ScanRegexV2
             MatchCollection mCollection = Regex.Matches(isHtmlToText, patternEmail, RegexOptions.Singleline);
             foreach (Match match in mCollection)
             {
-                var t = match.Groups[0].Value;
-                if (!t.Equals(""))
+                var email = match.Groups[0].Value;
+                if (!email.Equals(""))
                 {
-                    if (DuplicateEmail(t) == false)
+                    if (DuplicateEmail(email) == false)
                     {
-                        ScanV2.itemEmail.Add(new ScanV2.Emails { email = t, href = isUrl });
+                        ScanV2.itemEmail.Add(new ScanV2.Emails { email = email, href = isUrl });
                     }
                 }
             }
@@ -312,12 +311,12 @@ public class ScanRegexV2
             MatchCollection mCollection = Regex.Matches(Html, patternRegex, RegexOptions.IgnoreCase);
             foreach (Match match in mCollection)
             {
-                var t = match.Groups[0].Value;
-                if (!t.Equals(""))
+                var strRegex = match.Groups[0].Value;
+                if (!strRegex.Equals(""))
                 {
-                    if (DuplicateRegex(t) == false)
+                    if (DuplicateRegex(strRegex) == false)
                     {
-                        ScanV2.itemRegexs.Add(new ScanV2.Regexs { strRegex = t, href = isUrl });
+                        ScanV2.itemRegexs.Add(new ScanV2.Regexs { strRegex = strRegex, href = isUrl });
                     }
                 }
             }
