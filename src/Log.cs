@@ -41,7 +41,7 @@ public class Log
             {
                 TextWriter tw = new StreamWriter(path, true, Encoding.UTF8);
                 String strLog = "-----WriteLine-----";
-                tw.Write(@strLog);
+                tw.Write(strLog);
                 tw.Close();
             }
             catch { }

@@ -83,7 +83,7 @@ internal class SOLNOTIACode
         {
             Ping pinger = new Ping();
             String Preurl = @"(http(s)?://([\w-]+\.?)+)";
-            String geturl = new Regex(Preurl) { }.Match(host).Value.Replace("www.", "").Replace("https://", "").Replace("http://", "");
+            String geturl = new Regex(Preurl).Match(host).Value.Replace("www.", "").Replace("https://", "").Replace("http://", "");
             if (!geturl.Equals(""))
                 host = geturl;
             // Waits up to 3000 ms. Any failure, including an exception from Send, gives false.

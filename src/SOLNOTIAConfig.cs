@@ -29,7 +29,7 @@ public class DropDown
                 int vitri = value.IndexOf(":");
                 string chuoi = value.Remove(vitri);
                 var value2 = value.Remove(0, vitri + 1);
-                isComboBoxData.Add(new Item { Text = chuoi, Value = (value2) });
+                isComboBoxData.Add(new Item { Text = chuoi, Value = value2 });
             }
         }
         catch (Exception ex)
@@ -64,7 +64,7 @@ internal class SOLNOTIAConfig
         // The pattern is unanchored, so the check passes when any part of the string is an http or
         // https address whose host contains at least one dot.
         String pRegUrl = @"http(s)?://([\w-]+\.)+[\w-]+(/[\w- ./?%&=]*)?";
-        Match mCollection = new Regex(pRegUrl) { }.Match(url);
+        Match mCollection = new Regex(pRegUrl).Match(url);
         if (mCollection.Success)
         {
             return true;

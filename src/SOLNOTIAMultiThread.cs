@@ -48,8 +48,6 @@ class SOLNOTIAMultiThread
                 }
 
                 id = ScanV2.TotalScan(state);
-                id = Interlocked.Increment(ref id);
-                id--;
 
                 // Setting checker marks the link at index id as taken before it is scanned, and
                 // its href is the address Scan receives.

@@ -41,7 +41,7 @@ public class ScanRegexV2
                 ahref = match.Groups[0].Value;
 
                 MatchCollection mHref;
-                mHref = Regex.Matches(ahref + "", hPreg, RegexOptions.Singleline);
+                mHref = Regex.Matches(ahref, hPreg, RegexOptions.Singleline);
 
                 foreach (Match href in mHref)
                 {
@@ -49,7 +49,7 @@ public class ScanRegexV2
                     // here.
                     ahref = href.Groups[2].Value.Replace("'", "");
 
-                    Match site = new Regex(pRegUrl) { }.Match(isUrl);
+                    Match site = new Regex(pRegUrl).Match(isUrl);
                     if (ahref.IndexOf("://") <= 0)
                     {
                         int indexof = ahref.IndexOf("/");
@@ -114,7 +114,6 @@ public class ScanRegexV2
         try
         {
             string strfind = SOLNOTIACode.boDau(ScanV2.isInput).ToLower();
-            int chekIndex = reHref.ToLower().IndexOf(strfind);
             if (reHref.IndexOf(strfind) >= 0)
             {
                 return true;
@@ -149,8 +148,8 @@ public class ScanRegexV2
             string pRegUrl = @"(http(s)?://([\w-]+\.?)+)";
             string checkUrl = ScanV2.isUrlInSite;
 
-            string ckeckHTTP = new Regex(pRegUrl) { }.Match(checkUrl ?? "").Value.Replace("www.", "");
-            string ahrefHTTP = new Regex(pRegUrl) { }.Match(ahref).Value.Replace("www.", "");
+            string ckeckHTTP = new Regex(pRegUrl).Match(checkUrl ?? "").Value.Replace("www.", "");
+            string ahrefHTTP = new Regex(pRegUrl).Match(ahref).Value.Replace("www.", "");
 
             // When checkLinkIn is set, a link on any other host is rejected here as if it were a
             // duplicate.
@@ -193,7 +192,6 @@ public class ScanRegexV2
             }
 
             string pRe = @"\b[0].{1,14}\b";
-            string pReFix = @"\b([0](\d){9,10})\b";
             // Removing separators joins formatted numbers, so "(090) 123-4567" becomes "090
             // 1234567".
             isHtmlToText = isHtmlToText.Replace(".", "").Replace(",", "").Replace("(", "").Replace(")", "").Replace("-", "");
@@ -207,7 +205,6 @@ public class ScanRegexV2
                 var digitRuns = Regex.Split(match.Groups[0].Value.Replace(" ", ""), @"\D+");
                 string strMobile = digitRuns[0];
 
-                MatchCollection mFixMob = Regex.Matches(strMobile, pReFix, RegexOptions.Singleline);
                 // The user's pattern decides what counts as a number. Its first match in the digit
                 // run is stored with the page address, unless it is among the newest 200 numbers.
                 var mobile = Regex.Match(strMobile, patternMobile).Value;
@@ -331,7 +328,6 @@ public class ScanRegexV2
     {
         try
         {
-            int count = DuplicateIn(1000, ScanV2.itemRegexs.Count);
             // Compares with every stored match, so a value found on any earlier page is not added
             // again.
             for (int i = 0; i < ScanV2.itemRegexs.Count; i++)
